@@ -125,11 +125,11 @@ public class Player : MonoBehaviour {
                 position.z = Mathf.RoundToInt(position.z);
                 transform.position = position;
 
-                Quaternion rotation = transform.rotation;
+                Vector3 rotation = transform.eulerAngles;
                 rotation.x = Mathf.RoundToInt(rotation.x) / 90 * 90;
                 rotation.y = Mathf.RoundToInt(rotation.y) / 90 * 90;
                 rotation.z = Mathf.RoundToInt(rotation.z) / 90 * 90;
-                transform.rotation = rotation;
+                transform.eulerAngles = rotation;
             }
         }
         else {

@@ -95,6 +95,23 @@ namespace UnityEngine {
 				rot = new Quaternion(value.x / n, value.y / n, value.z / n, value.w / n);
 			}
 		}
+		// Degrees, turned about z, then x, then y; at x = +-90 z is 0.
+		public Vector3 eulerAngles {
+			get {
+				Quaternion q = rot;
+				double m12 = 2 * (q.y * q.z - q.w * q.x), x = Math.Asin(Math.Clamp(-m12, -1, 1)), y, z = 0;
+				if (Math.Abs(m12) > 0.9999) y = Math.Atan2(2 * (q.w * q.y - q.x * q.z), 1 - 2 * (q.y * q.y + q.z * q.z));
+				else {
+					y = Math.Atan2(2 * (q.x * q.z + q.w * q.y), 1 - 2 * (q.x * q.x + q.y * q.y));
+					z = Math.Atan2(2 * (q.x * q.y + q.w * q.z), 1 - 2 * (q.x * q.x + q.z * q.z));
+				}
+				return new Vector3((float)x, (float)y, (float)z) * (180 / Mathf.PI);
+			}
+			set {
+				rot = Quaternion.identity;
+				Rotate(value.x, value.y, value.z, Space.World);
+			}
+		}
 		public void Rotate(float x, float y, float z, Space space) => rotation = Axis(y, 0, 1, 0) * Axis(x, 1, 0, 0) * Axis(z, 0, 0, 1) * rotation;
 		static Quaternion Axis(float degrees, float x, float y, float z) {
 			float s = Mathf.Sin(degrees * Mathf.PI / 360);

@@ -21,6 +21,7 @@ public class GameTests {
 		Scene.Build().createLevel(9);
 		Scene.Press(0, 1);
 		Assert.Equal(new Vector3(0, 0, 1), PlayerAt);
+		Assert.Equal(0.7071f, GameObject.Find("Player").transform.rotation.x, 3);
 		Scene.Press(1, 0);
 		Assert.Equal(new Vector3(1, 0, 1), PlayerAt);
 		Scene.Press(0, -1, 10);
