@@ -154,7 +154,7 @@ public class Player : MonoBehaviour {
                     for (int j = 0; j < 24; j++)
                     {
                         otherGameObject = GameObject.Find("Tile" + j + "," + i);
-                        if ((bool)otherGameObject)
+                        if (otherGameObject)
                         {
                             Destroy(GameObject.Find("Tile" + j + "," + i));
                         }
