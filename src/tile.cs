@@ -52,8 +52,8 @@ public class tile : MonoBehaviour
 	void OnCollisionStay(Collision col) {
 		// task next level
 		if (col.gameObject.name == "Player" && tileType == 4) {
-			Player rotD = col.gameObject.GetComponent<Player>();
-			if (!rotD.isRotate && spawnObject.GetComponent<spawnCube>().numTiles == 0) {
+			Player playerOnGoal = col.gameObject.GetComponent<Player>();
+			if (!playerOnGoal.isRotate && spawnObject.GetComponent<spawnCube>().numTiles == 0) {
 				spawncube = spawnObject.GetComponent<spawnCube>();
 				// Random.value can be 1, so the index ranges 0 to 9, not 0 to 8.
 				spawncube.createLevel((int)(UnityEngine.Random.value*9));
